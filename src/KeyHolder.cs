@@ -6,6 +6,8 @@ public class KeyHolder : Singleton<KeyHolder> {
 	public string savedLevel = "SavedLevel";
 	public string musicMuted="MusicMuted";
     public string soundMuted = "SoundMuted";
+    public string highScore = "HighScore_";
+    public string achievement = "Achievement_";
     /// <summary>
     /// Resources-relative paths without extension, as Resources.Load expects.
     /// </summary>

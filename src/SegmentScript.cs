@@ -23,7 +23,8 @@ public class SegmentScript : MonoBehaviour
     /// </summary>
     public void SetupVariables()
     {
-        transform.FindChild("Obstacles").tag="obstacles";
+        obstacles=transform.FindChild("Obstacles");
+        obstacles.tag="obstacles";
         borderTop=gameObject.transform.FindChild("borderTop").gameObject;
         borderBottom=gameObject.transform.FindChild("borderBottom").gameObject;
         borderTop.SetActive(false);
@@ -38,6 +39,7 @@ public class SegmentScript : MonoBehaviour
         col.isTrigger=true;
         // Tagged so the player treats this box as non-lethal.
         tag = "segmentCollider";
+        StartCoroutine(WaitForAnimation());
     }
     IEnumerator WaitForAnimation(){
         do{

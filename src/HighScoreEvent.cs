@@ -1,0 +1,1 @@
+public enum HighScoreEvent {level, game_finished, deaths}
