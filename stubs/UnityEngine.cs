@@ -338,6 +338,14 @@ public static class Engine {
 	}
 	static bool Runs(MonoBehaviour b) { return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy; }
 
+	// Destroys everything, kept objects too, so that a new scene starts afresh.
+	public static void Reset() {
+		objects.ToList().ForEach(g => g.Kill());
+		routines.Clear();
+		invokes.Clear();
+		Input.touches.Clear();
+	}
+
 	// Destroys every object not kept by DontDestroyOnLoad, builds the scene, then wakes it.
 	public static void Load(string name) {
 		foreach (GameObject g in objects.Where(g => !g.transform.parent && !g.keep).ToList()) g.Kill();
