@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// GameplayController maps the start scale into 0..1 as (start-min)/(max-min): defaults give
-/// (0.6-0.2)/1.8 ≈ 0.22. Max must differ from min.
+/// GameplayController maps the start scale into 0..1 as ((start-min)/(max-min))^(1/2.1), the inverse
+/// of its lerp^2.1 speed curve: defaults give (0.4/1.8)^(1/2.1) ≈ 0.49. Max must differ from min.
 /// </summary>
 public class GameSettings : Singleton<GameSettings> {
 

@@ -78,7 +78,7 @@ public class GameplayController :Singleton<GameplayController>{
 		gs=Singleton<GameSettings>.Instance;
         EntryAnimation.AnimationPlayed=false;
         environmentTimeScale=gs.startingEnvTimeScale;
-        environmentTimeScaleLerp=(environmentTimeScale-gs.minEnvironmentTimeScale)/(gs.maxEnvironmentTimeScale-gs.minEnvironmentTimeScale);
+        environmentTimeScaleLerp=Mathf.Pow((environmentTimeScale-gs.minEnvironmentTimeScale)/(gs.maxEnvironmentTimeScale-gs.minEnvironmentTimeScale),1/2.1f);
 		spawner = Singleton<TerrainSpawner>.Instance;
 		spawner.Initialize();
 		GameObject segment = spawner.currSegment;

@@ -96,8 +96,9 @@ public class JobTests {
 	[Fact]
 	public void TouchesChangeTheSpeedWithinItsLimitsAndWarnOnlyAfterARelease() {
 		Play();
+		Assert.Equal(0.6f, gc.environmentTimeScale, 3);
 		Run("touch right 30");
-		Assert.Equal(0.222f + 0.5f, gc.environmentTimeScaleLerp, 2);
+		Assert.Equal(0.489f + 0.5f, gc.environmentTimeScaleLerp, 2);
 		Run("touch right 60");
 		Assert.Equal((1f, 2f), (gc.environmentTimeScaleLerp, gc.environmentTimeScale));
 		Assert.Equal("1.00 - 2.00", Singleton<DebugInfoController>.Instance.currentSpeed.text);
