@@ -29,8 +29,8 @@ public class MusicManager : Singleton<MusicManager> {
 
 		if(clip==null){//if the audioclip was not assigned in the editor
 			clip=Resources.Load<AudioClip>(Singleton<KeyHolder>.Instance.mainThemePath);//load the clip from Resources
-			music.clip=clip;//set my audioClip clip to the recently loaded one
 		}
+		music.clip=clip;//set my audioClip clip to the assigned or loaded one
 
 		int n=PlayerPrefs.GetInt(Singleton<KeyHolder>.Instance.musicMuted);//check if music is muted
 		if(n==1){ //if muted

@@ -221,6 +221,14 @@ public class JobTests {
 	}
 
 	[Fact]
+	public void TheClipAssignedInTheInspectorIsPlayed() {
+		AudioClip clip = new AudioClip { name = "inspectorTheme" };
+		Singleton<MusicManager>.Instance.clip = clip;
+		Run("frames 1");
+		Assert.Same(clip, Singleton<MusicManager>.Instance.music.lastPlayed);
+	}
+
+	[Fact]
 	public void TheStatisticsFileCountsDeathsPerLevelAndSegment() {
 		Run("call DebugInfoController.writeLogToFile");
 		foreach (string file in Directory.GetFiles(dataPath, "DAY*")) File.Delete(file);
