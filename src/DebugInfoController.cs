@@ -40,7 +40,7 @@ public class DebugInfoController : Singleton<DebugInfoController> {
 
         public void writeLogToFile(){
             int i=0;
-                filePath=Application.persistentDataPath+"/DAY"+DateTime.Now.Day+"TIME"+DateTime.Now.Hour+DateTime.Now.Minute+".txt";
+                filePath=Application.persistentDataPath+"/DAY"+DateTime.Now.Day+"TIME"+DateTime.Now.Hour.ToString("00")+DateTime.Now.Minute.ToString("00")+".txt";
                 List<string> output=new List<string>();
                 foreach (var pair in amountsOfDeathsPerLevel)
                 {
@@ -64,14 +64,14 @@ public class DebugInfoController : Singleton<DebugInfoController> {
                     i++;
                 }
           #if UNITY_WP8 && !UNITY_EDITOR
-                StreamWriter sr=File.CreateText(filePath);
+                StreamWriter sr=File.AppendText(filePath);
                 foreach (var line in outputArray)
                 {
                     sr.WriteLine(line);
                 }
                 sr.Close();
           #else
-                File.WriteAllLines(filePath,outputArray);
+                File.AppendAllLines(filePath,outputArray);
           #endif
                 
                 amountsOfDeathsPerLevel.Clear();

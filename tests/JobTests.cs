@@ -242,7 +242,7 @@ public class JobTests {
 		Assert.All(times, t => Assert.InRange(t, 2, 3));
 		Assert.Equal("Total time played: " + (times[0] + times[1]), lines[4]);
 		Run("call DebugInfoController.writeLogToFile");
-		Assert.Equal(new[] { "Total time played: 0" }, File.ReadAllLines(Directory.GetFiles(dataPath, "DAY*").Single()));
+		Assert.Equal(lines.Append("Total time played: 0"), File.ReadAllLines(Directory.GetFiles(dataPath, "DAY*").Single()));
 	}
 
 	[Fact]
