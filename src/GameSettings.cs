@@ -8,7 +8,7 @@ public class GameSettings : Singleton<GameSettings> {
 
 	[Tooltip("Minimum environment timescale - all enviro/obstacles will be multiplied by it")]
 	public float minEnvironmentTimeScale=0.2f;//the minimum speed that can be achieved with timescale - generally represents the player's level zero state
-	[Tooltip("Minimum environment timescale - all enviro/obstacles will be multiplied by it")]
+	[Tooltip("Maximum environment timescale - all enviro/obstacles will be multiplied by it")]
 	public float maxEnvironmentTimeScale=2f;//the max speed that can be achieved with timescale - generally represents the player's maximum speed
 	[Tooltip("Starting environment timescale")]
 	public float startingEnvTimeScale=0.6f;//the first speed that the player needs to have with his quadcube

@@ -9,10 +9,10 @@ public class RateGame : MonoBehaviour {
 	private int rateCnt;//hold my counter state
 	private string rateKeyState="RateState";//key used in playerprefs to store state
 	private string rateKeyCounter="RateCounter";//key used in playerprefs to store counter
-	public int firstRateAfter=5;//how many times playe must pass level for popup window to show
-	public int nextRateAfter=10;//how many times playe must pass level once again for popup window to show
-	private string appleId="https://itunes.apple.com/app/idYOUR_APPLE_APP_ID";
-	private string apdroidAppUrl="market://details?id=YOUR_ANDROID_PACKAGE_NAME";
+	public int firstRateAfter=5;//how many deaths before the popup window first shows
+	public int nextRateAfter=10;//how many more deaths before it shows again after Later
+	private string appleAppUrl="https://itunes.apple.com/app/idYOUR_APPLE_APP_ID";
+	private string androidAppUrl="market://details?id=YOUR_ANDROID_PACKAGE_NAME";
 	void Awake(){
 		if(PlayerPrefs.HasKey(rateKeyState)){//if pref key exists
 			rateState=(RateState)PlayerPrefs.GetInt(rateKeyState);//update my state
@@ -66,7 +66,7 @@ public class RateGame : MonoBehaviour {
 
 		AndroidRateUsPopUp dialog = AndroidRateUsPopUp.Create(Localize.translatedText(LocalizedTexts.ID_RATE_HEADER),
 			Localize.translatedText(LocalizedTexts.ID_RATE_BODY),
-			apdroidAppUrl,
+			androidAppUrl,
 			Localize.translatedText(LocalizedTexts.ID_RATE_NOW),
 			Localize.translatedText(LocalizedTexts.ID_RATE_LATER),
 			Localize.translatedText(LocalizedTexts.ID_RATE_NEVER)
