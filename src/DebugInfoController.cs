@@ -39,7 +39,6 @@ public class DebugInfoController : Singleton<DebugInfoController> {
         }
 
         public void writeLogToFile(){
-            int i=0;
                 filePath=Application.persistentDataPath+"/DAY"+DateTime.Now.Day+"TIME"+DateTime.Now.Hour.ToString("00")+DateTime.Now.Minute.ToString("00")+".txt";
                 List<string> output=new List<string>();
                 foreach (var pair in amountsOfDeathsPerLevel)
@@ -57,21 +56,15 @@ public class DebugInfoController : Singleton<DebugInfoController> {
                    output.Add("Level: "+pair.Key+" Playtime before death = "+pair.Value);
                 }
                 output.Add("Total time played: "+sum);
-                string[] outputArray=new string[output.Count];
-                foreach (var line in output)
-                {
-                    outputArray[i]=output[i];
-                    i++;
-                }
           #if UNITY_WP8 && !UNITY_EDITOR
                 StreamWriter sr=File.AppendText(filePath);
-                foreach (var line in outputArray)
+                foreach (var line in output)
                 {
                     sr.WriteLine(line);
                 }
                 sr.Close();
           #else
-                File.AppendAllLines(filePath,outputArray);
+                File.AppendAllLines(filePath,output);
           #endif
                 
                 amountsOfDeathsPerLevel.Clear();

@@ -16,7 +16,7 @@ public class KeyHolder : Singleton<KeyHolder> {
 	// Use this for initialization
 	void Awake () {
 		// Survives scene loads so key names stay reachable from every scene.
-		DontDestroyOnLoad(transform.gameObject);
+		DontDestroyOnLoad(gameObject);
 	}
 	
 	// Update is called once per frame

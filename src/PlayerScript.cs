@@ -78,9 +78,7 @@ public class PlayerScript : MonoBehaviour
         }
         // The 60f factor makes vel a per-frame step at 60 fps, e.g. vel.y 0.1 with both scales 1
         // moves 6 units per second.
-        Vector3 translateNewPos=transform.position+60f*Time.deltaTime*gc.currentTimeScale*gc.playerTimeScale*vel;
-
-            transform.position=translateNewPos;
+        transform.position+=60f*Time.deltaTime*gc.currentTimeScale*gc.playerTimeScale*vel;
 
     }
     void Update(){
@@ -97,7 +95,6 @@ public class PlayerScript : MonoBehaviour
                     sc.PlayCheckpointSound();
                     anim=otherGO.GetComponentInChildren<Animator>();
                     anim.SetBool("playAnimation",true);
-                    GameObject parent = otherGO.transform.parent.gameObject;
                     SegmentScript parentScript=otherGO.transform.parent.GetComponent <SegmentScript>();
                     Singleton<BackgroundManager>.Instance.swapBackgrounds();
                     if (parentScript) {
@@ -168,7 +165,7 @@ public class PlayerScript : MonoBehaviour
 
     void shineAnimation(){
         
-            playerAnim.GetComponent<Animation>().PlayQueued("idlePlayer");
+            playerAnim.PlayQueued("idlePlayer");
             currTime=timeToStart;
             animTimer=Random.Range(4.0f,10.0f);
     }

@@ -5,7 +5,7 @@ public class ResetManager : MonoBehaviour, IPointerClickHandler {
 
 	public void OnPointerClick(PointerEventData data){
 		AndroidDialog dialog = AndroidDialog.Create(Localize.translatedText(LocalizedTexts.ID_RESET), 
-		                                            Localize.translatedText(LocalizedTexts.ID_RESET_POPUP) + "");
+		                                            Localize.translatedText(LocalizedTexts.ID_RESET_POPUP));
 		dialog.OnComplete += onDialogClose;
 	}
 

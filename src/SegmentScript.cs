@@ -31,7 +31,7 @@ public class SegmentScript : MonoBehaviour
         borderBottom.SetActive(false);
         topPos=borderTop.transform.position.y;
         bottomPos=borderBottom.transform.position.y;
-        BoxCollider2D col=gameObject.transform.gameObject.AddComponent<BoxCollider2D>();
+        BoxCollider2D col=gameObject.AddComponent<BoxCollider2D>();
         // Borders at y 10 and 0 give a 6x10 box centred 5 above the pivot, spanning the borders
         // only when the pivot sits at borderBottom.
         col.offset=new Vector2(0,0.5f*(topPos-bottomPos));
