@@ -6,11 +6,11 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test plays a job of ../shared/JOBS.md through the example's scene and commands.
-public class JobTests {
+// Each test plays the game through the example's scene and commands.
+public class GameTests {
 	readonly string dataPath = Directory.CreateTempSubdirectory().FullName;
 
-	public JobTests() {
+	public GameTests() {
 		Engine.Reset();
 		Application.persistentDataPath = dataPath;
 		UIController.died = false;
